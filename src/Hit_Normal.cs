@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Hit_Normal : MonoBehaviour
+{
+    public static bool ishit;
+}

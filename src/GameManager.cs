@@ -177,7 +177,7 @@ public class GameManager : MonoBehaviour
         }
 
         
-        else if (bottlecount == 0)
+        else if (bottlecount == 0 && isstopetimer)
         {
             j++;
             StartCoroutine(iswaitlevelcomplete());
@@ -227,6 +227,7 @@ public class GameManager : MonoBehaviour
         pp = 0;
         Time.timeScale = 1f;
         isstopetimer = true;
+        bottlecount = bottle;
         Destroy(GameObject.Find("Lv" + LevelPick.lvv));
         Debug.Log(LevelPick.lvv);
         levelc = LevelPick.lvv;

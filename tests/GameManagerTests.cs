@@ -134,9 +134,9 @@ public class GameManagerTests
     [Fact]
     public void NextLevelSavesHighestReached()
     {
-        Pick();
-        Run("pref Levelcc 1", "click nextlevel");
-        Assert.True(Shown("Lv2") && !Shown("Lv1") && PlayerPrefs.GetInt("Levelcc", 0) == 2);
+        Pick("1 5 20");
+        Run("hit", "wait 3", "pref Levelcc 1", "click nextlevel", "wait 2");
+        Assert.True(Shown("player") && Shown("Lv2") && !Shown("Lv1") && PlayerPrefs.GetInt("Levelcc", 0) == 2);
         Run("pref Levelcc 3", "click nextlevel");
         Assert.True(Shown("Lv3") && !Shown("Lv2") && PlayerPrefs.GetInt("Levelcc", 0) == 3);
     }

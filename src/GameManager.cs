@@ -34,7 +34,7 @@ public class GameManager : MonoBehaviour
         ispp = false;
         Gun.iss = false;
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
-        GameObject ad = Instantiate(Resources.Load<GameObject>("ad")) as GameObject;
+        GameObject ad = Instantiate(Resources.Load<GameObject>("ad"));
         ad.name = "ad";
         isstopetimer = true;
         // Static counters are reset from the inspector values on every scene load, since statics
@@ -241,7 +241,7 @@ public class GameManager : MonoBehaviour
          {
             LevelPick.lvv++;
             PlayerPrefs.SetInt("Levelcc", LevelPick.lvv);
-          level = Instantiate(Resources.Load<GameObject>("Prefabs/Lv " + LevelPick.lvv)) as GameObject;
+          level = Instantiate(Resources.Load<GameObject>("Prefabs/Lv " + LevelPick.lvv));
           // The instance is named without the space, to match the Find above on the next call.
           level.name = "Lv" + LevelPick.lvv;
 
@@ -251,7 +251,7 @@ public class GameManager : MonoBehaviour
         else
            {   
              LevelPick.lvv++;
-             level = Instantiate(Resources.Load<GameObject>("Prefabs/Lv " + LevelPick.lvv)) as GameObject;
+             level = Instantiate(Resources.Load<GameObject>("Prefabs/Lv " + LevelPick.lvv));
             level.name = "Lv" + LevelPick.lvv;
 
           }

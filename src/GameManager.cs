@@ -18,7 +18,6 @@ public class GameManager : MonoBehaviour
     public GameObject Levelcomplete;
     public GameObject player;
     public GameObject Levelpause;
-    private int levelc;
     public GameObject gunfirep;
 
     public AudioSource bottlehit;
@@ -230,14 +229,13 @@ public class GameManager : MonoBehaviour
         bottlecount = bottle;
         Destroy(GameObject.Find("Lv" + LevelPick.lvv));
         Debug.Log(LevelPick.lvv);
-        levelc = LevelPick.lvv;
        
         player.SetActive(true);
 
 
           // Levelcc holds the highest level reached. If it is 3, finishing level 3 saves 4, but
           // replaying level 2 leaves it at 3.
-          if (levelc >= PlayerPrefs.GetInt("Levelcc", 0))
+          if (LevelPick.lvv >= PlayerPrefs.GetInt("Levelcc", 0))
          {
             LevelPick.lvv++;
             PlayerPrefs.SetInt("Levelcc", LevelPick.lvv);

@@ -24,7 +24,7 @@ public class GameManager : MonoBehaviour
     public static bool ispp;
     int i = 0;
     int j = 0;
-    bool isstopetimer=true;
+    bool istimerrunning=true;
     int pp = 0;
     GameObject level;
 
@@ -35,7 +35,7 @@ public class GameManager : MonoBehaviour
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
         GameObject ad = Instantiate(Resources.Load<GameObject>("ad"));
         ad.name = "ad";
-        isstopetimer = true;
+        istimerrunning = true;
         // Static counters are reset from the inspector values on every scene load, since statics
         // keep their values across loads.
         bottlecount = bottle;
@@ -62,7 +62,7 @@ public class GameManager : MonoBehaviour
 
     IEnumerator iswaitgameover()
     {
-        isstopetimer = false;
+        istimerrunning = false;
         yield return new WaitForSeconds(1.8f);
         Gameover.SetActive(true);
 
@@ -78,7 +78,7 @@ public class GameManager : MonoBehaviour
 
     IEnumerator iswaitlevelcomplete()
     {
-        isstopetimer = false;
+        istimerrunning = false;
         yield return new WaitForSeconds(1.5f);
         Levelcomplete.SetActive(true);
 
@@ -129,7 +129,7 @@ public class GameManager : MonoBehaviour
             {
                 Time.timeScale = 0;
                 Levelpause.SetActive(true);
-                isstopetimer = false;
+                istimerrunning = false;
                 if (pp == 1)
                 {
                     AdsCotroller.ShowAds();
@@ -142,9 +142,9 @@ public class GameManager : MonoBehaviour
         // The display is floored, so 9.7 seconds shows as 9.
         timertext.text = Mathf.Floor(timercount).ToString();
         bottletext.text = bottlecount.ToString();
-        if (isstopetimer)
+        if (istimerrunning)
         {
-            // The timer only runs while isstopetimer is set. Opening a panel clears it.
+            // Opening a panel clears istimerrunning.
             timercount -= Time.deltaTime;
 
         }
@@ -163,7 +163,7 @@ public class GameManager : MonoBehaviour
             else
             {
                 StartCoroutine(iswaitgameover());
-                isstopetimer = false;
+                istimerrunning = false;
                 Gun.isbullet = false;
                 StartCoroutine(waitplayer());
                 // i is never reset in this class, so the ad is queued only once per scene load.
@@ -176,7 +176,7 @@ public class GameManager : MonoBehaviour
         }
 
         
-        else if (bottlecount == 0 && isstopetimer)
+        else if (bottlecount == 0 && istimerrunning)
         {
             j++;
             StartCoroutine(iswaitlevelcomplete());
@@ -225,7 +225,7 @@ public class GameManager : MonoBehaviour
     {
         pp = 0;
         Time.timeScale = 1f;
-        isstopetimer = true;
+        istimerrunning = true;
         bottlecount = bottle;
         Destroy(GameObject.Find("Lv" + LevelPick.lvv));
         Debug.Log(LevelPick.lvv);
@@ -268,7 +268,7 @@ public class GameManager : MonoBehaviour
             Time.timeScale = 0;
             Levelpause.SetActive(true);
             AdsCotroller.ShowAds();
-            isstopetimer = false;
+            istimerrunning = false;
         }
         
 
@@ -286,7 +286,7 @@ public class GameManager : MonoBehaviour
     {
         Time.timeScale = 1f;
         pp = 0;
-        isstopetimer = true;
+        istimerrunning = true;
         Levelpause.SetActive(false);
     }
 }

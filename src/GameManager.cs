@@ -22,8 +22,8 @@ public class GameManager : MonoBehaviour
 
     public AudioSource bottlehit;
     public static bool ispp;
-    int i = 0;
-    int j = 0;
+    int gameovercount = 0;
+    int completecount = 0;
     bool istimerrunning=true;
     int pp = 0;
     GameObject level;
@@ -155,7 +155,7 @@ public class GameManager : MonoBehaviour
         if (Mathf.Floor(timercount) <= 0 || Gun.isbullet && bulletcount >= 1 || Gun.isbullet && bottlecount >= 1)
         {
 
-            i++;
+            gameovercount++;
             if (Levelcomplete.activeSelf)
             {
 
@@ -166,8 +166,8 @@ public class GameManager : MonoBehaviour
                 istimerrunning = false;
                 Gun.isbullet = false;
                 StartCoroutine(waitplayer());
-                // i is never reset in this class, so the ad is queued only once per scene load.
-                if (i == 1)
+                // gameovercount is never reset here, so the ad is queued only once per scene load.
+                if (gameovercount == 1)
                 {
                     StartCoroutine(iswaitad());
                 }
@@ -178,7 +178,7 @@ public class GameManager : MonoBehaviour
         
         else if (bottlecount == 0 && istimerrunning)
         {
-            j++;
+            completecount++;
             StartCoroutine(iswaitlevelcomplete());
             Gameover.SetActive(false);
             StartCoroutine(waitplayer());
@@ -189,7 +189,7 @@ public class GameManager : MonoBehaviour
             else
             {
                 Gameover.SetActive(false);
-                if (j == 1)
+                if (completecount == 1)
                 {
                     StartCoroutine(iswaitad());
                 }

@@ -25,7 +25,7 @@ public class GameManager : MonoBehaviour
     int gameovercount = 0;
     int completecount = 0;
     bool istimerrunning=true;
-    int pp = 0;
+    int escapecount = 0;
     GameObject level;
 
     void Start()
@@ -116,11 +116,11 @@ public class GameManager : MonoBehaviour
             ispp = true;
         }
 
-        // Escape is the Android back button. pp limits the ad to the first press until Resume,
-        // home or nextlevel clears it.
+        // Escape is the Android back button. escapecount limits the ad to the first press until
+        // Resume, home or nextlevel clears it.
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-            pp++;
+            escapecount++;
             if (Levelcomplete.activeSelf || Gameover.activeSelf)
             {
 
@@ -130,7 +130,7 @@ public class GameManager : MonoBehaviour
                 Time.timeScale = 0;
                 Levelpause.SetActive(true);
                 istimerrunning = false;
-                if (pp == 1)
+                if (escapecount == 1)
                 {
                     AdsCotroller.ShowAds();
                 }
@@ -212,7 +212,7 @@ public class GameManager : MonoBehaviour
     public void home()
     {
         Time.timeScale = 1f;
-        pp = 0;
+        escapecount = 0;
         Application.LoadLevel(0);
     }
     public void retry()
@@ -223,7 +223,7 @@ public class GameManager : MonoBehaviour
 
     public void nextlevel()
     {
-        pp = 0;
+        escapecount = 0;
         Time.timeScale = 1f;
         istimerrunning = true;
         bottlecount = bottle;
@@ -285,7 +285,7 @@ public class GameManager : MonoBehaviour
     public void Resume()
     {
         Time.timeScale = 1f;
-        pp = 0;
+        escapecount = 0;
         istimerrunning = true;
         Levelpause.SetActive(false);
     }

@@ -68,7 +68,7 @@ public class GameManager : MonoBehaviour
 
     }
    
-    IEnumerator waitplayer()
+    IEnumerator ishideplayer()
     {
 
         yield return new WaitForSeconds(1f);
@@ -165,7 +165,7 @@ public class GameManager : MonoBehaviour
                 StartCoroutine(iswaitgameover());
                 istimerrunning = false;
                 Gun.isbullet = false;
-                StartCoroutine(waitplayer());
+                StartCoroutine(ishideplayer());
                 // gameovercount is never reset here, so the ad is queued only once per scene load.
                 if (gameovercount == 1)
                 {
@@ -181,7 +181,7 @@ public class GameManager : MonoBehaviour
             completecount++;
             StartCoroutine(iswaitlevelcomplete());
             Gameover.SetActive(false);
-            StartCoroutine(waitplayer());
+            StartCoroutine(ishideplayer());
             if(Gameover.activeSelf)
             {
 
